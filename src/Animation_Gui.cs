@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class Animation_Gui : Gui_Base
+{
+}

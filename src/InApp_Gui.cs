@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class InApp_Gui : Gui_Base
+{
+    public Button back_Btn;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Loading_Gui : Gui_Base
+{
+    public float Loading_Delay = 2f;
+}

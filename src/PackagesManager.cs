@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PackagesManager : MonoBehaviour
+{
+    public App_Stores whichStore = App_Stores.Google;
+}
