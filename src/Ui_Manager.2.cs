@@ -452,6 +452,7 @@ public partial class Ui_Manager : MonoBehaviour
             multiplayerController.Send_ControlArmy();
         }
 
+        OpenMainToGame();
 	}
 
 	void StartGameMode ()
@@ -698,7 +699,23 @@ public partial class Ui_Manager : MonoBehaviour
 
     void BeginPlayerOpenToggles()
 	{
-	    
+		if (!CheckBeginPlayerOpenToggles ())
+		{
+			return;
+		}
+
+		// Input is blocked and the level arrows hidden while the section opens; they come back
+		// with EndPlayerOpenToggles and EndCloseToggles.
+		setUpArmy_Gui.thisCanvasGroup.interactable = false;
+		setUpArmy_Gui.nextLevel_Btn.gameObject.SetActive (false);
+		setUpArmy_Gui.previousLevel_Btn.gameObject.SetActive (false);
+
+		setUpArmy_Gui.ButtonsRect.DOKill ();
+		setUpArmy_Gui.ButtonsRect.DOScale (new Vector3 (0f, 0f, 0f), time).SetEase (Ease.InBack).OnComplete 
+		(
+			()=> MiddlePlayerOpenToggles ()
+			
+		);
     }
 
 	void MiddlePlayerOpenToggles ()
@@ -969,7 +986,16 @@ public partial class Ui_Manager : MonoBehaviour
 
 	void BeginEnemyOpenToggles ()
 	{
-	
+		setUpArmy_Gui.thisCanvasGroup.interactable = false;
+		setUpArmy_Gui.nextLevel_Btn.gameObject.SetActive (false);
+		setUpArmy_Gui.previousLevel_Btn.gameObject.SetActive (false);
+
+		setUpArmy_Gui.EnemyButtonsRect.DOKill ();
+		setUpArmy_Gui.EnemyButtonsRect.DOScale (new Vector3 (0f, 0f, 0f), time).SetEase (Ease.InBack).OnComplete 
+		(
+			()=> EnemyPlayerOpenToggles ()
+			
+		);
 	}
 
 	void EnemyPlayerOpenToggles ()

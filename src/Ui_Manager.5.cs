@@ -175,9 +175,8 @@ public partial class Ui_Manager : MonoBehaviour {
                 animation_Gui.thisCanvasGroup.alpha = Mathf.Lerp(0, 1, i);
                 yield return null;
             }
-            // The game mode starts and the set-up panel closes behind the opaque overlay, before
-            // the game canvas is shown.
-            StartGameMode();
+            // The set-up panel closes behind the opaque overlay, before the game canvas is shown.
+            // The armies were already spawned by StartGame_CR, which opens this screen.
             CloseSetUpArmyPanel();
             game_Gui.SetCanvas(true);
             // The game canvas is forced fully visible and interactable here rather than faded in
