@@ -659,11 +659,11 @@ public partial class Ui_Manager : MonoBehaviour
 
         if (days < 1)
         {
-            SetRewardPanels(false);
+            SetRewardPanels(true);
         }
         else
         {
-            SetRewardPanels(true);
+            SetRewardPanels(false);
         }
 
         // The daily win counter is reset only when a new day has begun and the saved winner is the
