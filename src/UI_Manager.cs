@@ -476,5 +476,7 @@ public partial class Ui_Manager : MonoBehaviour
 
     public void SetAvailableTextsMultiplayer()
     {
+        setUpArmy_Gui.multiAvailableBlueGold_Txt.text = string.Empty + level_Manager.tempUserAvailableGold;
+        setUpArmy_Gui.multiAvailableRedGold_Txt.text = string.Empty + level_Manager.tempEnemyAvailableGold;
     }
 }
