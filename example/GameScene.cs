@@ -207,6 +207,7 @@ public static class GameScene
         Group(gui, "ArmyTypeGroup", gui.ClassicArmy_Toggle, gui.LegendaryArmy_Toggle);
         Group(gui, "TroopGroup", ui.level_Manager.Troops.Select(t => ui.TroopToggle(t.army)).ToArray());
         ui.TroopToggle(ui.level_Manager.Troops.First(t => !t.isBoss).army).isOn = true;
+        gui.setEnemyArmy_Btn.gameObject.SetActive(false);
     }
 
     static void Group(SetUpArmy_Gui gui, string name, params Toggle[] toggles)

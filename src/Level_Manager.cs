@@ -123,7 +123,7 @@ public class Level_Manager : MonoBehaviour
     {
         new ArmyPlacement(Army.Knight, QuadID.FrontTop, 0, 0), new ArmyPlacement(Army.Knight, QuadID.FrontTop, 0, 2),
         new ArmyPlacement(Army.Knight, QuadID.FrontBottom, 0, 0), new ArmyPlacement(Army.Knight, QuadID.FrontBottom, 0, 2),
-        new ArmyPlacement(Army.CrossBow, QuadID.BackTop, 1, 1),
+        new ArmyPlacement(Army.CannonMan, QuadID.BackTop, 1, 1),
     };
     // The profile mode fills every square of both sides with these troops.
     public Army profilePlayerTroop = Army.Knight;
