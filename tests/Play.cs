@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -38,7 +39,30 @@ public class Play : IDisposable
         return Output.ToString().Substring(start);
     }
 
+    /// <summary>Runs frames, sleeping a little between them, until the condition holds (network replies).</summary>
+    public bool Until(Func<bool> condition)
+    {
+        for (int i = 0; i < 600 && !condition(); i++)
+        {
+            Host.Wait(1);
+            System.Threading.Thread.Sleep(5);
+        }
+        return condition();
+    }
+
+    public static string Square(string section, int column, int row) => section + "/Button Column " + column + " Row " + row;
+
+    /// <summary>Places the selected troop on the first squares of the player's front-top section.</summary>
+    public string Place(int count, string troop = "Hammer_Toggle", string section = "FrontTopButtonsRect")
+    {
+        Do("click " + troop);
+        return Do(Enumerable.Range(0, count).Select(i => "click " + Square(section, i / 3, i % 3)).ToArray());
+    }
+
     public string Show(string path) => Host.Show(Host.Find(path));
+    public bool Active(string path) => Host.Find(path).activeInHierarchy;
+    public bool CanvasOn(Gui_Base gui) => gui.thisCanvas.enabled;
+    public string Sprite(string path) => Get<Image>(path).sprite?.name;
     public T Get<T>(string path) where T : Component => Host.Find(path).GetComponent<T>();
     public string Text(string path) => Get<Text>(path).text;
     public string Pref(string key) => PlayerPrefs.GetString(key, null);
