@@ -554,6 +554,10 @@ namespace UnityEngine
         /// <summary>Forgets the scene and all engine state, so a new scene can be built.</summary>
         public static void Clear()
         {
+            if (running)
+            {
+                foreach (MonoBehaviour mb in behaviours.ToList()) Call(mb, "OnDisable");
+            }
             roots.Clear();
             behaviours.Clear();
             coroutines.Clear();
