@@ -241,48 +241,19 @@ public partial class Ui_Manager : MonoBehaviour
         game_Gui.cameraHead.ResetCamera();
     }
 
-    public void UnlockGuard(bool save)
-    {
-        TroopToggle(Army.Guard).interactable = true;
-        if (save)
-        {
-            PlayerPrefs_Saves.SaveLockedGuard(false);
-        }
-    }
+    public void UnlockGuard(bool save) { UnlockTroop(Army.Guard, save, PlayerPrefs_Saves.SaveLockedGuard); }
+    public void UnlockFireDragon(bool save) { UnlockTroop(Army.FireDragon, save, PlayerPrefs_Saves.SaveLockedFireDragon); }
+    public void UnlockMage(bool save) { UnlockTroop(Army.Mage, save, PlayerPrefs_Saves.SaveLockedMage); }
+    public void UnlockRider(bool save) { UnlockTroop(Army.Rider, save, PlayerPrefs_Saves.SaveLockedRider); }
+    public void UnlockIceDragon(bool save) { UnlockTroop(Army.IceDragon, save, PlayerPrefs_Saves.SaveLockedIceDragon); }
 
-    public void UnlockFireDragon(bool save)
+    // The troop's toggle becomes selectable; with save its Locked flag is saved false.
+    void UnlockTroop(Army army, bool save, System.Action<bool> saveLocked)
     {
-        TroopToggle(Army.FireDragon).interactable = true;
+        TroopToggle(army).interactable = true;
         if (save)
         {
-            PlayerPrefs_Saves.SaveLockedFireDragon(false);
-        }
-    }
-
-    public void UnlockMage(bool save)
-    {
-        TroopToggle(Army.Mage).interactable = true;
-        if (save)
-        {
-            PlayerPrefs_Saves.SaveLockedMage(false);
-        }
-    }
-
-    public void UnlockRider(bool save)
-    {
-        TroopToggle(Army.Rider).interactable = true;
-        if (save)
-        {
-            PlayerPrefs_Saves.SaveLockedRider(false);
-        }
-    }
-
-    public void UnlockIceDragon(bool save)
-    {
-        TroopToggle(Army.IceDragon).interactable = true;
-        if (save)
-        {
-            PlayerPrefs_Saves.SaveLockedIceDragon(false);
+            saveLocked(false);
         }
     }
 
