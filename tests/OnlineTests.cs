@@ -79,10 +79,15 @@ public class OnlineTests : IDisposable
         Assert.Equal("READY", peer.Next());
         Assert.Equal("readyBlueBG", play.Sprite("playerNameBG"));
 
-        // A second ready and the peer leaving once both are ready change nothing.
+        // A late clear, a second ready and the peer leaving once both are ready change nothing.
+        peer.Send("CLEAR");
         peer.Send("READY");
         peer.Dispose();
+        System.Threading.Thread.Sleep(300);
+        play.Do("wait 1");
+        Assert.False(play.CanvasOn(play.Ui.main_Gui));
         Assert.True(play.Until(() => play.Ui.whichGuiIsOpen == WhichGuiIsOpen.Game_Gui));
+        Assert.Equal(2, play.Ui.level_Manager.Battlefield.transform.childCount);
         play.Do("wait 7");
         Assert.Single(Regex.Matches(play.Output.ToString(), "sound: play battleAudio"));
         Assert.Equal("result_multi_you_win", play.Sprite("result_Img"));
