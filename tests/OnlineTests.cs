@@ -115,6 +115,22 @@ public class OnlineTests : IDisposable
     }
 
     [Fact]
+    public void SetUpTimeRunningOutMakesThePlayerReady()
+    {
+        using var play = Matching();
+        using var peer = new Peer(relay.Port, "Bot");
+        Assert.True(play.Until(() => InSetUp(play)));
+        Assert.Equal("80", play.Text("multiTime_Txt"));
+        play.Do("wait 79.5");
+        Assert.Equal("normalBlueBG", play.Sprite("playerNameBG"));
+        play.Do("wait 1");
+        Assert.Equal("0", play.Text("multiTime_Txt"));
+        Assert.Equal("readyBlueBG", play.Sprite("playerNameBG"));
+        Assert.Equal("PAIRED Alice", peer.Next());
+        Assert.Equal("READY", peer.Next());
+    }
+
+    [Fact]
     public void CancelWhileMatchingGoesBack()
     {
         using var play = Matching();
