@@ -10,7 +10,6 @@ public class GameController : MonoBehaviour
     public float battleTime = 5f;
 
     private bool fighting;
-    private Troop followedTroop;
 
     void Start()
     {
@@ -83,14 +82,12 @@ public class GameController : MonoBehaviour
         {
             return;
         }
-        followedTroop = troop;
         ui_Manager.game_Gui.cameraHead.target = troop.transform;
         ui_Manager.ChangeCamera(Custom_CameraType.Head);
     }
 
     public void RemoveHeadCameraFromBot()
     {
-        followedTroop = null;
         ui_Manager.game_Gui.cameraHead.target = null;
     }
 }
