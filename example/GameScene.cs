@@ -93,9 +93,9 @@ public static class GameScene
         return current.gameObject;
     }
 
-    static T Text<T>(GameObject parent, string path, string text = "") where T : Text
+    static Text Label(GameObject parent, string path, string text = "")
     {
-        T t = Child(parent, path).AddComponent<T>();
+        Text t = Child(parent, path).AddComponent<Text>();
         t.text = text;
         return t;
     }
@@ -138,7 +138,7 @@ public static class GameScene
             s.image = go.AddComponent<Image>();
             if (s is Button) go.AddComponent<CanvasGroup>();
             if (name.StartsWith("bonus")) Child(go, "Claimed_Img").AddComponent<CanvasGroup>();
-            Text<Text>(go, "Label", name);
+            Label(go, "Label", name);
             return s;
         }
         Component c = Component(go, type);
@@ -169,7 +169,7 @@ public static class GameScene
         square.SetActive(false);
 
         GameObject levelImage = ui.levelStats_Gui.img1_Row1.gameObject;
-        Text<Text>(levelImage, "Level_Txt");
+        Label(levelImage, "Level_Txt");
         levelImage.SetActive(false);
         ui.levelStats_Gui.transform.SetParent(ui.settings_Gui.levelStatsContent.transform);
     }
@@ -177,15 +177,15 @@ public static class GameScene
     // The children that the code finds by path, with the English texts that Start expects.
     static void Paths(Ui_Manager ui)
     {
-        Text<Text>(ui.settings_Gui.tutorialContent, "Scroll View Tutorial/Content/Message/Message_Txt", "Tap the buttons to choose the troops you want to deploy on the battlefield!");
+        Label(ui.settings_Gui.tutorialContent, "Scroll View Tutorial/Content/Message/Message_Txt", "Tap the buttons to choose the troops you want to deploy on the battlefield!");
         GameObject second = Child(ui.settings_Gui.tutorialContent, "Scroll View Tutorial/Content/Message2");
-        Text<Text>(second, "Message_Txt", "Tap or swipe the small grey buttons to place the selected troop!");
+        Label(second, "Message_Txt", "Tap or swipe the small grey buttons to place the selected troop!");
         second.name = "Message";
-        Text<Text>(ui.multiplayerConnect_Gui.gameObject, "Multiplayer_Background/Title_Img/Label");
-        Text<Text>(ui.multiplayerConnect_Gui.infoPanel, "Title");
-        Text<Text>(ui.multiplayerConnect_Gui.userNameInput.gameObject, "Placeholder");
-        Text<Text>(ui.multiplayerConnect_Gui.loadingPanel, "Background/Title");
-        Text<Text>(ui.loading_Gui.gameObject, "Title");
+        Label(ui.multiplayerConnect_Gui.gameObject, "Multiplayer_Background/Title_Img/Label");
+        Label(ui.multiplayerConnect_Gui.infoPanel, "Title");
+        Label(ui.multiplayerConnect_Gui.userNameInput.gameObject, "Placeholder");
+        Label(ui.multiplayerConnect_Gui.loadingPanel, "Background/Title");
+        Label(ui.loading_Gui.gameObject, "Title");
         Child(ui.level_Manager.ShopGOs, "Shop Camera").AddComponent<Camera>();
 
         foreach (TroopValues troop in ui.level_Manager.Troops)
@@ -194,7 +194,7 @@ public static class GameScene
             GameObject toggle = Child(group.gameObject, "Content/" + troop.toggleName);
             toggle.AddComponent<Toggle>().image = toggle.AddComponent<Image>();
             Child(toggle, "Army_Img").AddComponent<Image>().sprite = (Sprite)Placeholder(typeof(Sprite), troop.army.ToString());
-            Text<Text>(toggle, "Army_Img/Name_Txt", troop.army.ToString());
+            Label(toggle, "Army_Img/Name_Txt", troop.army.ToString());
         }
     }
 
