@@ -53,7 +53,7 @@ public class Host
             case "prefs":
                 foreach (KeyValuePair<string, string> kv in PlayerPrefs.All) output.WriteLine(kv.Key + " = " + kv.Value);
                 break;
-            case "quit": return false;
+            case "quit": PlayerPrefs.Save(); return false;
             default: output.WriteLine("unknown command: " + words[0]); break;
         }
         return !SceneRunner.QuitRequested;

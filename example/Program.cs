@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// dotnet run --project example -- [--prefs FILE] [--relay HOST:PORT] [--store Google|Apple|Amazon]
@@ -32,6 +33,7 @@ public static class Program
             Console.WriteLine("> " + line);
             if (!host.Execute(line)) break;
         }
+        PlayerPrefs.Save();
         return 0;
     }
 }

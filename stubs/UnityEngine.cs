@@ -432,6 +432,7 @@ namespace UnityEngine
         public static void Quit()
         {
             Debug.Log("Application.Quit");
+            PlayerPrefs.Save();
             SceneRunner.QuitRequested = true;
         }
     }
@@ -441,7 +442,7 @@ namespace UnityEngine
         public static void Log(object message) { Console.WriteLine(message); }
     }
 
-    /// <summary>Saved preferences: kept in memory; Save() writes them to FilePath when the host set one.</summary>
+    /// <summary>Saved preferences: kept in memory; Save() and quitting write them to FilePath when the host set one.</summary>
     public static class PlayerPrefs
     {
         static readonly SortedDictionary<string, string> values = new SortedDictionary<string, string>(StringComparer.Ordinal);

@@ -40,6 +40,16 @@ public class BattleTests
     }
 
     [Fact]
+    public void ProgressIsKeptAfterQuitting()
+    {
+        using var play = Battle(4);
+        play.Do("wait 6.5", "quit");
+        play.Relaunch();
+        play.Do("wait 3", "click campaign_Btn", "wait 1");
+        Assert.Equal("关卡 2", play.Text("level_Txt"));
+    }
+
+    [Fact]
     public void CampaignLossGivesNoProgressAndReplaysTheLevel()
     {
         using var play = Battle(2);
