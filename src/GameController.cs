@@ -60,6 +60,7 @@ public class GameController : MonoBehaviour
 
         ui_Manager.SetGameOver(result);
         ui_Manager.SetConsumablesReward(result);
+        ui_Manager.SetConsumablesTexts();
         ui_Manager.SaveGameOver(result);
         ui_Manager.GameOverBegin();
     }

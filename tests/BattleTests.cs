@@ -27,6 +27,7 @@ public class BattleTests
         Assert.Equal("关卡 1", play.Text("GameOver_Gui/title_Txt"));
         Assert.Equal("result_level_win", play.Sprite("result_Img"));
         Assert.Equal("+20", play.Text("consumablesReward_Txt"));
+        Assert.Equal("270", play.Text("GameOver_Gui/consumables_Txt"));
         Assert.Equal("270", play.Pref("Consumables"));
         Assert.Equal("1", play.Pref("LevelsCompleted"));
         Assert.Contains("analytics: level won", output);
