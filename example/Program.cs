@@ -33,7 +33,7 @@ public static class Program
             Console.WriteLine("> " + line);
             if (!host.Execute(line)) break;
         }
-        PlayerPrefs.Save();
+        if (line == null) PlayerPrefs.Save();
         return 0;
     }
 }
