@@ -865,10 +865,13 @@ public partial class Ui_Manager : MonoBehaviour
 
         if (tempResult == BattleResult.Win)
         {
-            // Saves the one-based number of the level just won. This overwrites the stored count,
-            // so winning an earlier level lowers it.
+            // Saves the one-based number of the level just won, unless an earlier level was
+            // replayed, so the stored count never goes down.
             int current = level_Manager.levelIndex + 1;
-            PlayerPrefs_Saves.SaveLevelsCompleted(current);
+            if (current > PlayerPrefs_Saves.LoadLevelsCompleted())
+            {
+                PlayerPrefs_Saves.SaveLevelsCompleted(current);
+            }
         }
     }
 }

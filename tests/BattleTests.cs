@@ -77,6 +77,19 @@ public class BattleTests
         Assert.Equal("5", play.Pref("LevelsCompleted"));
     }
 
+    [Fact]
+    public void ReplayingAnEarlierLevelKeepsLaterProgress()
+    {
+        using var play = new Play("LevelsCompleted\t3\nRunOnlyOnce\t0\n");
+        play.Do("wait 3", "click campaign_Btn", "wait 1");
+        play.Do("click previousLevel_Btn", "click previousLevel_Btn", "click previousLevel_Btn");
+        Assert.Equal("关卡 1", play.Text("level_Txt"));
+        play.Place(4);
+        play.Do("click play_Btn", "wait 7.5");
+        Assert.Equal("result_level_win", play.Sprite("result_Img"));
+        Assert.Equal("3", play.Pref("LevelsCompleted"));
+    }
+
     [Theory]
     [InlineData(3, 1, "result_custom_blue_win")]
     [InlineData(1, 1, "result_custom_multi_draw")]
