@@ -412,8 +412,8 @@ public partial class Ui_Manager : MonoBehaviour
     }
 
     /// <summary>
-    /// During loading every panel canvas is enabled at alpha 0, so the screens initialise without
-    /// being seen. Afterwards alpha is restored to 1 and the canvases are disabled, so later opens
+    /// During loading every panel canvas but the loading screen is enabled at alpha 0, so the
+    /// screens initialise without being seen. Afterwards alpha is restored to 1 and the canvases are disabled, so later opens
     /// show them at full opacity.
     /// </summary>
     IEnumerator Loading_CR()
@@ -432,7 +432,7 @@ public partial class Ui_Manager : MonoBehaviour
         message_Gui.thisCanvasGroup.alpha = 0;
         animation_Gui.thisCanvasGroup.alpha = 0;
         vip_Gui.thisCanvasGroup.alpha = 0;
-        loading_Gui.thisCanvasGroup.alpha = 0;
+        loading_Gui.thisCanvasGroup.alpha = 1;
 
         // The shop objects are activated with their camera off so they initialise behind the
         // loading screen. They are then hidden again with the camera back on.

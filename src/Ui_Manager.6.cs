@@ -33,7 +33,7 @@ public partial class Ui_Manager : MonoBehaviour
         message_Gui.thisCanvasGroup.alpha = 0.0f;
         animation_Gui.thisCanvasGroup.alpha = 0.0f;
         vip_Gui.thisCanvasGroup.alpha = 0.0f;
-        loading_Gui.thisCanvasGroup.alpha = 0.0f;
+        loading_Gui.thisCanvasGroup.alpha = 1.0f;
 
         //Set camera
         level_Manager.ShopGOs.SetActive(true);

@@ -6,6 +6,9 @@ public class LaunchTests
     public void FirstLaunchGrantsTheStartingGemsOnceAndShowsTheMainMenu()
     {
         using var play = new Play();
+        play.Do("wait 0.5");
+        Assert.True(play.CanvasOn(play.Ui.loading_Gui));
+        Assert.Equal(1f, play.Ui.loading_Gui.thisCanvasGroup.alpha);
         string screen = play.Do("wait 3", "screen");
         Assert.Contains("screen: CanQuit", screen);
         Assert.Contains("[Main_Gui]", screen);
