@@ -648,10 +648,11 @@ public partial class Ui_Manager : MonoBehaviour
     {
         JavaInf.showVidewAd("Ui_Manager AdLogic");
 
-		RewardedCompleted();
-
         if (isShow == false)
         {
+            // The Android bridge reports no completion, so its video's reward is granted here.
+            // The ad networks below grant it once, through eventRewarded, when a video completes.
+            RewardedCompleted();
             return;
         }
 
