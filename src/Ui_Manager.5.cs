@@ -391,5 +391,6 @@ public partial class Ui_Manager : MonoBehaviour {
             tempImage.color = Color.Lerp (endColor, startColor, i);
             yield return null;
         }
+        tempImage.color = startColor;
     }
 }
