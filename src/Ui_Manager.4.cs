@@ -413,8 +413,8 @@ public partial class Ui_Manager : MonoBehaviour
 
     /// <summary>
     /// During loading every panel canvas but the loading screen is enabled at alpha 0, so the
-    /// screens initialise without being seen. Afterwards alpha is restored to 1 and the canvases are disabled, so later opens
-    /// show them at full opacity.
+    /// screens initialise without being seen. Afterwards alpha is restored to 1 and the canvases
+    /// are disabled, so later opens show them at full opacity.
     /// </summary>
     IEnumerator Loading_CR()
     {
