@@ -9,7 +9,7 @@ public class MultiplayerController : MonoBehaviour
     public Level_Manager level_Manager;
     public ConnectionScreen connectionScreen;
 
-    public void SomeMethod(int quad, int army, int column, int row, bool add)
+    public void Send_Troop(int quad, int army, int column, int row, bool add)
     {
         connectionScreen.Send("PLACE " + quad + " " + army + " " + column + " " + row + " " + (add ? 1 : 0));
     }

@@ -146,7 +146,7 @@ public partial class Ui_Manager : MonoBehaviour
                     // Multiplayer removal is reported to the other side before the square's army
                     // value is cleared below, so the message still carries the troop being
                     // removed.
-                    multiplayerController.SomeMethod((int) tempValue.quadID, (int) tempValue.armyValue, tempValue.column, tempValue.row, false);
+                    multiplayerController.Send_Troop((int) tempValue.quadID, (int) tempValue.armyValue, tempValue.column, tempValue.row, false);
                 }
 
 
@@ -247,7 +247,7 @@ public partial class Ui_Manager : MonoBehaviour
 
                         // Multiplayer adds are sent only after the square holds the new army
                         // value, because the message reads tempValue.armyValue.
-                        multiplayerController.SomeMethod((int) tempValue.quadID, (int) tempValue.armyValue, tempValue.column, tempValue.row, true);
+                        multiplayerController.Send_Troop((int) tempValue.quadID, (int) tempValue.armyValue, tempValue.column, tempValue.row, true);
                     }
 
                     
