@@ -993,12 +993,12 @@ public partial class Ui_Manager : MonoBehaviour
 		setUpArmy_Gui.EnemyButtonsRect.DOKill ();
 		setUpArmy_Gui.EnemyButtonsRect.DOScale (new Vector3 (0f, 0f, 0f), time).SetEase (Ease.InBack).OnComplete 
 		(
-			()=> EnemyPlayerOpenToggles ()
+			()=> MiddleEnemyOpenToggles ()
 			
 		);
 	}
 
-	void EnemyPlayerOpenToggles ()
+	void MiddleEnemyOpenToggles ()
 	{
 		setUpArmy_Gui.EnemySelectQuadButtons.SetActive (false);
 		SetEnemyTogglePanel ();
