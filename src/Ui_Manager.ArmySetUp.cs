@@ -117,7 +117,6 @@ public partial class Ui_Manager : MonoBehaviour
 
     }
 
-    [HideInInspector]
 	//add army button or grab gold
 	public void ButtonsEvent (ButtonArmyValues tempValue)
 	{
@@ -510,7 +509,7 @@ public partial class Ui_Manager : MonoBehaviour
 		{
 			for (int j = 0; j < sides; j ++)
 			{
-				GameObject newButton = (GameObject) Instantiate (setUpArmy_Gui.ButtonSample);
+				GameObject newButton = Instantiate (setUpArmy_Gui.ButtonSample);
 				//keep form local position
 				newButton.transform.SetParent (setUpArmy_Gui.SelectQuadButtons.transform, true);
 
@@ -621,7 +620,7 @@ public partial class Ui_Manager : MonoBehaviour
 		{
 			for (int j = 0; j < sides; j ++)
 			{
-				GameObject newButton = (GameObject) Instantiate (setUpArmy_Gui.ButtonArmySample);
+				GameObject newButton = Instantiate (setUpArmy_Gui.ButtonArmySample);
 				//keep form local position
 				newButton.transform.SetParent (SideToggles.transform, true);
 
@@ -843,7 +842,7 @@ public partial class Ui_Manager : MonoBehaviour
 		{
 			for (int j = 0; j < sides; j ++)
 			{
-				GameObject newButton = (GameObject) Instantiate (setUpArmy_Gui.ButtonSample);
+				GameObject newButton = Instantiate (setUpArmy_Gui.ButtonSample);
 				newButton.transform.SetParent (setUpArmy_Gui.EnemySelectQuadButtons.transform, true);
 				
 				newButton.SetActive (true);
@@ -945,7 +944,7 @@ public partial class Ui_Manager : MonoBehaviour
 		{
 			for (int j = 0; j < sides; j++)
 			{
-				GameObject newButton = (GameObject) Instantiate (setUpArmy_Gui.ButtonArmySample);
+				GameObject newButton = Instantiate (setUpArmy_Gui.ButtonArmySample);
 				//keep form local position
 				newButton.transform.SetParent (SideToggles.transform, true);
 				
