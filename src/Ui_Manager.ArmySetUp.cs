@@ -308,19 +308,14 @@ public partial class Ui_Manager : MonoBehaviour
     //check is level unlocked
     public void CheckCanOpenLockPanel()
     {
-        int targetIndex = level_Manager.levelIndex;
-        bool tempCan = CheckCanStartLevel(targetIndex);
-       
-        setUpArmy_Gui.LockedPanel.SetActive(!tempCan);
+        setUpArmy_Gui.LockedPanel.SetActive(!CheckCanStartLevel(level_Manager.levelIndex));
     }
 
 	void CheckCanStartGame ()
 	{
 		if (level_Manager.gameMode == GameMode.Campaign)
 		{
-			int targetIndex = level_Manager.levelIndex;
-			bool tempCan = CheckCanStartLevel (targetIndex);
-			if (tempCan)
+			if (CheckCanStartLevel (level_Manager.levelIndex))
 			{
 				if (level_Manager.CountActiveArmyPlayer () > 0)
 				{
@@ -427,9 +422,7 @@ public partial class Ui_Manager : MonoBehaviour
 
 	IEnumerator StartGame_CR ()
 	{
-		float tempTime = 0.5f;
-
-		yield return new WaitForSeconds (tempTime);
+		yield return new WaitForSeconds (0.5f);
 
 		// The armies are spawned before ResetArmies runs. The reset clears the setup squares, so
 		// spawning after it would find them empty.
@@ -460,9 +453,7 @@ public partial class Ui_Manager : MonoBehaviour
 		// enemies are built from the enemy buttons through SetEnemyArmyValues.
 		if (level_Manager.gameMode == GameMode.Campaign)
 		{
-			int tempIndex = level_Manager.levelIndex;
-
-			level_Manager.SpawnEnemyArmy (level_Manager.LevelsValues [tempIndex].levelSetUp.ArmySetUp);
+			level_Manager.SpawnEnemyArmy (level_Manager.LevelsValues [level_Manager.levelIndex].levelSetUp.ArmySetUp);
 			level_Manager.SpawnPlayerArmy ();
 		}
 		else
@@ -666,9 +657,7 @@ public partial class Ui_Manager : MonoBehaviour
         bool isCan = false;
         if (level_Manager.gameMode == GameMode.Campaign)
         {
-            int targetIndex = level_Manager.levelIndex;
-            bool tempCan = CheckCanStartLevel(targetIndex);
-            if (tempCan)
+            if (CheckCanStartLevel(level_Manager.levelIndex))
             {
                 isCan = true;
             }

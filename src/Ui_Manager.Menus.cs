@@ -583,14 +583,11 @@ public partial class Ui_Manager : MonoBehaviour
 
     private void SetUserName()
     {
-        string tempString = "Player";
-
         // Only a name that isn't blank after trimming trailing whitespace is saved. Otherwise the
-        // stored name is left as it was, and the "Player" default is never used.
+        // stored name is left as it was.
         if (!multiplayerConnect_Gui.userNameInput.text.TrimEnd(null).Equals(string.Empty))
         {
-            tempString = multiplayerConnect_Gui.userNameInput.text;
-            PlayerPrefs_Saves.SaveUserName(tempString);
+            PlayerPrefs_Saves.SaveUserName(multiplayerConnect_Gui.userNameInput.text);
             PlayerPrefs.Save();
         }
     }
@@ -624,7 +621,7 @@ public partial class Ui_Manager : MonoBehaviour
         PlayerPrefs_Saves.SaveConsumables(500);
         // Stores today's midnight, not the claim moment, so the wait always ends at the next
         // midnight.
-        PlayerPrefs_Saves.SaveDailyReferenceTime(new DateTime(DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day, 0, 0, 0, 0));
+        PlayerPrefs_Saves.SaveDailyReferenceTime(new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 0, 0, 0, 0));
         PlayerPrefs_Saves.SaveDailyWinsMultiplayer(0);
         PlayerPrefs.Save();
 
@@ -772,8 +769,8 @@ public partial class Ui_Manager : MonoBehaviour
         }
 
         // Set ScrollView Size
-        levelStats_Gui.scrollView.SetSizeWithCurrentAnchors(UnityEngine.RectTransform.Axis.Horizontal, scrollView_size.x);
-        levelStats_Gui.scrollView.SetSizeWithCurrentAnchors(UnityEngine.RectTransform.Axis.Vertical, height);
+        levelStats_Gui.scrollView.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, scrollView_size.x);
+        levelStats_Gui.scrollView.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height);
 
         // Start Positioning The Images
         int posCount = 0;
@@ -817,8 +814,8 @@ public partial class Ui_Manager : MonoBehaviour
 
             // Get RectTransform And Scale Image
             RectTransform rt = go.GetComponent<RectTransform>();
-            rt.SetSizeWithCurrentAnchors(UnityEngine.RectTransform.Axis.Horizontal, levelStats_Gui.img_Size.x * scaleFactor);
-            rt.SetSizeWithCurrentAnchors(UnityEngine.RectTransform.Axis.Vertical, levelStats_Gui.img_Size.y * scaleFactor);
+            rt.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, levelStats_Gui.img_Size.x * scaleFactor);
+            rt.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, levelStats_Gui.img_Size.y * scaleFactor);
 
             // Set Position And Increment Pos Count
             rt.localPosition = new Vector3(xPos, yPos, 0.0f);

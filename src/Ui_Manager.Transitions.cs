@@ -329,7 +329,6 @@ public partial class Ui_Manager : MonoBehaviour {
     /// refreshes the countdown text or, once the reward is due, swaps the reward panels.
     /// </summary>
     IEnumerator IE_SetCounterTimeText () {
-        WaitForSeconds ws1 = new WaitForSeconds (1);
         while (true) {
             // This uses local time, so a change to the device clock moves the countdown.
             currentDate = System.DateTime.Now;
@@ -347,7 +346,7 @@ public partial class Ui_Manager : MonoBehaviour {
                 // While less than 24 hours have passed, only the countdown text is refreshed.
                 SetCounterTimeText();
             }
-            yield return ws1;
+            yield return delay;
         }
     }
     /// <summary>
@@ -379,18 +378,17 @@ public partial class Ui_Manager : MonoBehaviour {
         /// always starts from white, whatever color the image had before.
         /// </summary>
         IEnumerator IE_FlashImage (Image image) {
-        Image tempImage = image;
         Color startColor = Color.white;
         Color endColor = Color.red;
 
         for (float i = 0; i < 1; i += Time.deltaTime / 0.15f) {
-            tempImage.color = Color.Lerp (startColor, endColor, i);
+            image.color = Color.Lerp (startColor, endColor, i);
             yield return null;
         }
         for (float i = 0; i < 1; i += Time.deltaTime / 0.15f) {
-            tempImage.color = Color.Lerp (endColor, startColor, i);
+            image.color = Color.Lerp (endColor, startColor, i);
             yield return null;
         }
-        tempImage.color = startColor;
+        image.color = startColor;
     }
 }

@@ -347,7 +347,7 @@ public partial class Ui_Manager : MonoBehaviour
 
     private void SetAnchors(RectTransform tempRect)
     {
-        Vector2 parentSize = new Vector2(setUpArmy_Gui.SizeButtons.x, setUpArmy_Gui.SizeButtons.y);
+        Vector2 parentSize = setUpArmy_Gui.SizeButtons;
 
         // Turns pixel offsets into anchor fractions of SizeButtons, then zeroes the offsets so the
         // rect scales with its parent. Example: with a width of 400, an anchorMin.x of 0.25 and an
