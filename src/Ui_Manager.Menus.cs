@@ -651,8 +651,8 @@ public partial class Ui_Manager : MonoBehaviour
 
         // Compares calendar dates only, so a reward claimed late yesterday shows as available just
         // after midnight.
-        TimeSpan ts1 = currentDate.Date - DateTime.Parse(PlayerPrefs_Saves.LoadDailyReferenceTime()).Date;
-        int days     = ts1.Days;
+        TimeSpan sinceReference = currentDate.Date - DateTime.Parse(PlayerPrefs_Saves.LoadDailyReferenceTime()).Date;
+        int days     = sinceReference.Days;
 
         if (days < 1)
         {
@@ -665,9 +665,9 @@ public partial class Ui_Manager : MonoBehaviour
 
         // The daily win counter is reset only when a new day has begun and the saved winner is the
         // player.
-        bool playedMultiplayer = PlayerPrefs_Saves.LoadWhoBeatBoss() == WhoBeatBoss.Player;
+        bool playerBeatBoss = PlayerPrefs_Saves.LoadWhoBeatBoss() == WhoBeatBoss.Player;
 
-        if (days >= 1 && playedMultiplayer)
+        if (days >= 1 && playerBeatBoss)
         {
             PlayerPrefs_Saves.SaveDailyWinsMultiplayer(0);
         }
