@@ -1,4 +1,4 @@
-public enum GameMode { Campaign, Custom, Multiplayer, Normal = Campaign }
+public enum GameMode { Campaign, Custom, Multiplayer }
 
 public enum LevelDesign { None, Ruins, Settings }
 

@@ -29,7 +29,7 @@ public partial class Ui_Manager : MonoBehaviour
         level_Manager.battleResult = tempResult;
         int level = level_Manager.levelIndex;
 
-        if (level_Manager.gameMode == GameMode.Normal)
+        if (level_Manager.gameMode == GameMode.Campaign)
         {
             gameOver_Gui.restart_Btn.image.sprite = gameOver_Gui.continue_image;
             gameOver_Gui.share_Btn.gameObject.SetActive(false);
@@ -101,7 +101,7 @@ public partial class Ui_Manager : MonoBehaviour
     public void SetConsumablesReward(BattleResult tempResult)
     {
         int levelIndex = level_Manager.levelIndex;
-        // Normal wins scale with the level: level index 4 gives 20 + 4 * 2 = 28, before any
+        // Campaign wins scale with the level: level index 4 gives 20 + 4 * 2 = 28, before any
         // subscription doubling.
         int levelWin = 20 + levelIndex * 2;
         int levelLoseTie = 10;
@@ -114,7 +114,7 @@ public partial class Ui_Manager : MonoBehaviour
         int finalReward = 0;
         int adValue = 0;
 
-        if (level_Manager.gameMode == GameMode.Normal)
+        if (level_Manager.gameMode == GameMode.Campaign)
         {
             if (tempResult == BattleResult.Win)
             {
@@ -240,12 +240,12 @@ public partial class Ui_Manager : MonoBehaviour
     }
 
     /// <summary>
-    /// After a Normal win the next level is loaded only while the index is still inside
+    /// After a campaign win the next level is loaded only while the index is still inside
     /// LevelsValues. Any other result reloads the current level's design.
     /// </summary>
     void Restart_GameMode()
     {
-        if (level_Manager.gameMode == GameMode.Normal)
+        if (level_Manager.gameMode == GameMode.Campaign)
         {
             if (level_Manager.battleResult == BattleResult.Win)
             {
@@ -298,7 +298,7 @@ public partial class Ui_Manager : MonoBehaviour
 
     void Menu_GameMode()
     {
-        if (level_Manager.gameMode == GameMode.Normal)
+        if (level_Manager.gameMode == GameMode.Campaign)
         {
             level_Manager.ResetPlayerButtons();
             SetLevelButtons();
