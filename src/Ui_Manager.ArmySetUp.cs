@@ -210,7 +210,7 @@ public partial class Ui_Manager : MonoBehaviour
                     tempCanAdd = true;
                 }
 
-                //cek is boss 
+                //check the one-boss-a-team limit
                 bool isCanAddBossEachTeam = level_Manager.CanAddBossEachTeamCustom(level_Manager.armyValue, setUpArmy_Gui.ButtonsPanel.activeSelf);
                 if (!isCanAddBossEachTeam)
                 {
@@ -436,7 +436,7 @@ public partial class Ui_Manager : MonoBehaviour
 
 		ResetArmies ();
 
-        //if is multiplayer game, send rdy to oder player
+        //in a multiplayer game, tell the other player this side is ready
         if (level_Manager.gameMode == GameMode.Multiplayer)
         {
             ResetEnemyPlayerMultiplayer();
